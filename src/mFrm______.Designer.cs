@@ -11,14 +11,14 @@ namespace Frmモニター明細
 
 		private void subSYOHN_Add()
 		{
-			mstrSQLM_From += " LEFT JOIN SYOHN D ON ( ";
-			mstrSQLM_From += "  A.KAISYA = D.KAISYA ";
+			mstrSQLM_From += " , SYOHN D ";
+			mstrSQLM_Where += " AND A.KAISYA = D.KAISYA(+)";
 			if (gintSyohnTenpoLock == 0) {
-				mstrSQLM_From += "  AND  A.TENPO = D.TENPO ";
+				mstrSQLM_Where += " AND A.TENPO  = D.TENPO(+)";
 			} else {
-				mstrSQLM_From += "  AND  0 = D.TENPO ";
+				mstrSQLM_Where += " AND 0 = D.TENPO(+)";
 			}
-			mstrSQLM_From += "  AND  A.JAN = D.CD ) ";
+			mstrSQLM_Where += " AND A.JAN    = D.CD(+)";
 			mblnTable[3] = true;
 		}
 
@@ -98,6 +98,7 @@ namespace Frmモニター明細
 
 				// ログファイル出力  
 			} catch (Exception) {
+				objOraDataReader?.Close();
 				this.gobjCommDB.psbログ出力ERR("," + this.gstrPGMID, this.mstrSQLM, null);
 				this.gblnCancel = true;
 				wntCNT = -1;
@@ -137,6 +138,7 @@ namespace Frmモニター明細
 
 				// ログファイル出力  
 			} catch (Exception) {
+				objOraDataReader?.Close();
 				this.gobjCommDB.psbログ出力ERR("," + this.gstrPGMID, this.mstrSQLT, null);
 				this.gblnCancel = true;
 				wntCNT = -1;

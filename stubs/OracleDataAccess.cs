@@ -1,6 +1,7 @@
 // 代用品：Oracle.DataAccess.Client（ODP.NET）のうち、このプログラムが呼ぶ所だけ。
 // ここには Oracle サーバーが無いため、各呼出しを NuGet の MySqlConnector で MariaDB へ渡す。
 // 渡す前に、FROM の「, TABLE 別名」とその (+) 条件を LEFT JOIN に、:name パラメータを @name に書き換える。
+// (+) と JOIN が混ざった SQL は、Oracle と同じく受け付けない。
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -44,6 +45,7 @@ namespace Oracle.DataAccess.Client
 		// (+) 条件を別名ごとに集めて「, TABLE 別名」を LEFT JOIN に、文字列の外の :name を @name に
 		private static string FncSQL変換(string strSQL)
 		{
+			if (strSQL.Contains("(+)") && Regex.IsMatch(strSQL, @"\bJOIN\b")) throw new InvalidOperationException("(+) と JOIN は混在できない");
 			var dicJoin = new Dictionary<string, List<string>>();
 			strSQL = Regex.Replace(strSQL, @"\s+AND\s+([\w.]+)\s*=\s*((\w+)\.\w+)\s*\(\+\)", m => {
 				if (!dicJoin.ContainsKey(m.Groups[3].Value)) dicJoin[m.Groups[3].Value] = new List<string>();
