@@ -19,7 +19,7 @@ namespace Frmモニター明細
 				mstrSQLM_Where += " AND 0 = D.TENPO(+)";
 			}
 			mstrSQLM_Where += " AND A.JAN    = D.CD(+)";
-			mblnTable[3] = true;
+			mblnTable[C_商品] = true;
 		}
 
 		//
@@ -517,7 +517,7 @@ namespace Frmモニター明細
 			if (this.gblnReadJANNM) {
 				// SYOHN
 				this.mstrSQLM_Item = this.mstrSQLM_Item + " ,COALESCE(D.NM   , '" + (this.gstrNothingJANNM ?? "").Replace("'", "''") + "' ) AS JANNM ";
-				if (!this.mblnTable[3]) {
+				if (!this.mblnTable[C_商品]) {
 					subSYOHN_Add();
 				}
 			}
