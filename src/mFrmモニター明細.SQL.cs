@@ -78,7 +78,7 @@ namespace Frmモニター明細
 		private int FncDATA_GetM()
 		{
 			Oracle.DataAccess.Client.OracleDataReader objOraDataReader = null; // ＲＥＡＤＥＲオブジェクト
-			int wntCNT = 0; // 件数
+			int intCNT = 0; // 件数
 			try {
 				// ログファイル出力
 				this.gobjCommDB.psbログ出力(this.mstrSQLM);
@@ -94,21 +94,20 @@ namespace Frmモニター明細
 				// データテーブル ＦＩＬＬ
 				this.mdtbDataM.Load(objOraDataReader, System.Data.LoadOption.PreserveChanges);
 
-				wntCNT = this.mdtbDataM.Rows.Count;
+				intCNT = this.mdtbDataM.Rows.Count;
 
 				// ログファイル出力  
 			} catch (Exception) {
 				objOraDataReader?.Close();
 				this.gobjCommDB.psbログ出力ERR("," + this.gstrPGMID, this.mstrSQLM, null);
 				this.gblnCancel = true;
-				wntCNT = -1;
-				return wntCNT;
+				return -1;
 			}
 
 			// オブジェクト クローズ
 			objOraDataReader.Close();
 
-			return wntCNT;
+			return intCNT;
 		}
 
 		//
@@ -118,7 +117,7 @@ namespace Frmモニター明細
 		private int FncDATA_GetT()
 		{
 			Oracle.DataAccess.Client.OracleDataReader objOraDataReader = null; // ＲＥＡＤＥＲオブジェクト
-			int wntCNT = 0; // 件数
+			int intCNT = 0; // 件数
 			try {
 				this.gcmdMate.CommandText = this.mstrSQLT;
 				this.gcmdMate.Connection = this.gcnnMate;
@@ -134,21 +133,20 @@ namespace Frmモニター明細
 				// データテーブル ＦＩＬＬ
 				this.mdtbDataT.Load(objOraDataReader, System.Data.LoadOption.PreserveChanges);
 
-				wntCNT = this.mdtbDataT.Rows.Count;
+				intCNT = this.mdtbDataT.Rows.Count;
 
 				// ログファイル出力  
 			} catch (Exception) {
 				objOraDataReader?.Close();
 				this.gobjCommDB.psbログ出力ERR("," + this.gstrPGMID, this.mstrSQLT, null);
 				this.gblnCancel = true;
-				wntCNT = -1;
-				return wntCNT;
+				return -1;
 			}
 
 			// オブジェクト クローズ
 			objOraDataReader.Close();
 
-			return wntCNT;
+			return intCNT;
 		}
 
 		//
