@@ -179,7 +179,7 @@ namespace Frmモニター明細
 			//  抽出区分
 			if (this.gblnSIIRE_ERR == false)
 			{
-				switch (this.gintUriITAK_ON) {
+				switch (this.gint抽出区分) {
 					case 0:
 						// 正常
 						this.mstrSQLM_Where += " AND A.DELDATE = 0 ";
@@ -199,7 +199,7 @@ namespace Frmモニター明細
 				}
 			} else {
 			// ＥＲＲ
-				switch (this.gintUriITAK_ON) {
+				switch (this.gint抽出区分) {
 					case 0:
 						// 正常
 						this.mstrSQLM_Where += "  AND A.DELDATE IN( 0, 99999999)";

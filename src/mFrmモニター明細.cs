@@ -44,7 +44,7 @@ namespace Frmモニター明細
 		internal bool gblnCancel;
 
 		// 設定
-		private int gintIni会社, mintKAISYA_F, mintKAISYA_T, gintUriITAK_ON, gintBaraType, gintSyohnTenpoLock;
+		private int gintIni会社, mintKAISYA_F, mintKAISYA_T, gint抽出区分, gintBaraType, gintSyohnTenpoLock;
 		private bool mblnKAISYA_FT, gblnSIIRE_ERR, gblnInBRILALIO, gblnReadJANNM;
 		private string gstrNothingJANNM;
 
@@ -90,7 +90,7 @@ namespace Frmモニター明細
 				this.mintKAISYA_F = Conversions.ToInteger(objIni["会社From"]);
 				this.mintKAISYA_T = Conversions.ToInteger(objIni["会社To"]);
 			}
-			this.gintUriITAK_ON = Conversions.ToInteger(objIni["抽出区分"]);
+			this.gint抽出区分 = Conversions.ToInteger(objIni["抽出区分"]);
 			this.gblnSIIRE_ERR = objIni["仕入ERR"] == "1";
 			this.gintBaraType = Conversions.ToInteger(objIni["バラ区分"]);
 			this.gblnInBRILALIO = objIni["店反映"] == "1";
